@@ -304,6 +304,34 @@ namespace SyraVik
 			}
 			return (wordHandle!=IntPtr.Zero);
 		}
+		/// <summary>
+		/// Starts Excel with its events hooked and the design-time settings applied, and embeds
+		/// its window. If Excel can't be started, the failure is reported and ExcelApp stays null.
+		/// </summary>
+		private void CreateExcelAppObject()
+		{
+			try
+			{
+				ExcelApp = new Microsoft.Office.Interop.Excel.ApplicationClass();
+				ExcelApp.WorkbookBeforeSave += new Microsoft.Office.Interop.Excel.AppEvents_WorkbookBeforeSaveEventHandler(ExcelApp_WorkbookBeforeSave);
+				ExcelApp.WorkbookBeforeClose += new Microsoft.Office.Interop.Excel.AppEvents_WorkbookBeforeCloseEventHandler(ExcelApp_WorkbookBeforeClose);
+				ExcelApp.WorkbookOpen += new Microsoft.Office.Interop.Excel.AppEvents_WorkbookOpenEventHandler(ExcelApp_WorkbookOpen);
+				ExcelApp.AppEvents_Event_NewWorkbook += new Microsoft.Office.Interop.Excel.AppEvents_NewWorkbookEventHandler(ExcelApp_AppEvents_Event_NewWorkbook);
+				ExcelApp.WorkbookActivate += new Microsoft.Office.Interop.Excel.AppEvents_WorkbookActivateEventHandler(ExcelApp_WorkbookActivate);
+				bool bReload=false;
+				for (int i = ID_DisplayRecentFiles; i <= ID_WorkFolder; i++)
+				{
+					((IProperties)this).OnPropertyChange(i,null,ref bReload);
+				}
+				((IProperties)this).OnPropertyChange(ID_EnableMacro,null,ref bReload);
+				setExcelParent();
+			}
+			catch(Exception ex)
+			{
+				ExcelApp=null;
+				clsAppGlobals.NotifyException(this,ex);
+			}
+		}
 		private void openExcel()
 		{
 			if (!checkHandle())
@@ -318,7 +346,7 @@ namespace SyraVik
 			IntPtr hInsWnd=IntPtr.Zero;
 			// Offsets of -3,-30 and an extra 9,36 pixels push Excel's frame and title bar outside
 			// the control's client area, so only the workbook area shows. timer2 subtracts the
-			// same 3 and 30 when it reads the size back.
+			// same 9 and 36 when it reads the size back.
 			SetWindowPos(wordHandle,hInsWnd,-3,-30,this.Width+9,this.Height+36,SWP_ASYNCWINDOWPOS|SWP_DEFERERASE|SWP_NOSENDCHANGING|SWP_NOOWNERZORDER|SWP_NOCOPYBITS|SWP_NOACTIVATE|SWP_NOREDRAW|SWP_NOZORDER);
 		}
 		private void Word10_Resize(object sender, System.EventArgs e)
@@ -764,13 +792,13 @@ namespace SyraVik
 					RECT rect;
 					rect=new RECT();
 					GetWindowRect(wordHandle,ref rect);
-					// These undo the frame offsets from setExcelSize. A window rect of 0,0,403,330
+					// These undo the frame offsets from setExcelSize. A window rect of 0,0,409,336
 					// gives w=400 and h=300. Non-positive results, such as from a minimised
 					// window, are ignored.
-					int w=rect.right-rect.left-3;
+					int w=rect.right-rect.left-9;
 					if (w>0)
 					{
-						int h=rect.bottom-rect.top-30;
+						int h=rect.bottom-rect.top-36;
 						if (h>0)
 						{
 							// Width and Height are only updated and Resize is only raised when the
@@ -794,6 +822,12 @@ namespace SyraVik
 				}
 			}
 
+		}
+		static Excel11()
+		{
+			initPropertyNames();
+			initMethodEventNames();
+			InitUIRes();
 		}
 		public Excel11()
 		{
@@ -1797,8 +1831,8 @@ namespace SyraVik
 								}
 								break;
 							case ID_DisplayRecentFiles:
-								// Excel application settings apply only while Excel is running.
-								// Otherwise they are stored and not re-applied when Excel starts.
+								// Excel application settings apply while Excel is running, and
+								// CreateExcelAppObject applies them when Excel starts.
 								if (ExcelApp != null)
 								{
 									ExcelApp.DisplayRecentFiles = clsProperty.ToBool(o);
@@ -1814,6 +1848,12 @@ namespace SyraVik
                                 if (ExcelApp != null)
 								{
 									ExcelApp.ShowToolTips = clsProperty.ToBool(o);
+								}
+								break;
+							case ID_WorkFolder:
+								if (ExcelApp != null)
+								{
+									ExcelApp.DefaultFilePath = clsProperty.ToString(o);
 								}
 								break;
 							case ID_EnableMacro:
