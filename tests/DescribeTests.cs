@@ -22,3 +22,17 @@ public class DescribeTests
 		Assert.Equal(7, x.GetUITexts().Length);
 	}
 }
+
+public class ResourceFormTests
+{
+	[Fact]
+	public void ShowsTheModulePicture()
+	{
+		using (FRMRES f = new FRMRES())
+		{
+			f.Show();
+			PictureBox pic = (PictureBox)f.Controls["picExcel11"];
+			Assert.Equal(new System.Drawing.Size(18, 18), pic.Image.Size);
+		}
+	}
+}
