@@ -344,6 +344,9 @@ namespace SyraVik
 		private void setExcelSize()
 		{
 			IntPtr hInsWnd=IntPtr.Zero;
+			// timer2 compares Excel's size with these, so only a size changed in Excel raises Resize.
+			nW=this.Width;
+			nH=this.Height;
 			// Offsets of -3,-30 and an extra 9,36 pixels push Excel's frame and title bar outside
 			// the control's client area, so only the workbook area shows. timer2 subtracts the
 			// same 9 and 36 when it reads the size back.

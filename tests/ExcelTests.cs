@@ -40,6 +40,7 @@ public class ExcelTests
 			Assert.Equal(folder, app.DefaultFilePath);
 			Page.Pump(2500, null);
 			Assert.Equal(new Size(400, 300), p.X.Size);
+			Assert.Empty(p.Events);
 		}
 	}
 
@@ -191,8 +192,6 @@ public class ExcelTests
 		{
 			p.X.Size = new Size(400, 300);
 			p.Do(1);
-			Page.Pump(2500, null);
-			p.Events.Clear();
 			Excel11.SetWindowPos((IntPtr)p.App.Hwnd, IntPtr.Zero, -3, -30, 509, 236, 0);
 			Assert.True(p.PumpUntil("Resize "));
 			Assert.Equal(new Size(500, 200), p.X.Size);
