@@ -14,7 +14,7 @@ using SyraVik;
 /// page is loaded and shown (run time), each event prints a line, and each line of standard input
 /// runs a method (as getMethod names it, with its argument) or "get NAME" prints a property.
 /// </summary>
-class Program : IPerformer
+public class Program : IPerformer
 {
 	static Excel11 x;
 
@@ -174,7 +174,10 @@ class Program : IPerformer
 		return current == null ? text : Convert.ChangeType(text, current.GetType());
 	}
 
-	static clsAction Action(IPerformer p, int method, params object[] values)
+	/// <summary>
+	/// An action of a performer's method with the values of its parameters.
+	/// </summary>
+	public static clsAction Action(IPerformer p, int method, params object[] values)
 	{
 		clsAction a = new clsAction();
 		a.Performer = p;

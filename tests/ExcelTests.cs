@@ -101,7 +101,7 @@ public class ExcelTests
 			p.Do(3);
 			Assert.Equal("workbook a.xls", File.ReadAllText(a));
 			Assert.Contains("BeforeSave " + a, p.Events);
-			p.Tasks[Excel11.IDE_BeforeSave].Actions.Add(Page.Action(p.X, 0, Page.Prop(Excel11.ID_Cancel), true));
+			p.Tasks[Excel11.IDE_BeforeSave].Actions.Add(Program.Action(p.X, 0, Page.Prop(Excel11.ID_Cancel), true));
 			File.Delete(a);
 			p.Do(3);
 			Assert.False(File.Exists(a));
@@ -172,7 +172,7 @@ public class ExcelTests
 			ApplicationClass app = p.App;
 			app.Workbooks.Add();
 			Assert.True(p.PumpUntil("NewBook Book1"));
-			p.Tasks[Excel11.IDE_BeforeClose].Actions.Add(Page.Action(p.X, 0, Page.Prop(Excel11.ID_Cancel), true));
+			p.Tasks[Excel11.IDE_BeforeClose].Actions.Add(Program.Action(p.X, 0, Page.Prop(Excel11.ID_Cancel), true));
 			app.Workbooks[1].Close();
 			Assert.Contains("BeforeClose " + a, p.Events);
 			Assert.Equal(2, app.Workbooks.Count);

@@ -38,7 +38,7 @@ class Page : IPerformer, IDisposable
 		foreach (int id in EventIDs)
 		{
 			Tasks[id] = new clsTask();
-			Tasks[id].Actions.Add(Action(this, id));
+			Tasks[id].Actions.Add(Program.Action(this, id));
 			clsPerformerActions acts = new clsPerformerActions();
 			acts.bIsTask = true;
 			acts.ActionID = id;
@@ -47,25 +47,12 @@ class Page : IPerformer, IDisposable
 			Do(5, ev, acts);
 		}
 	}
-	public static clsAction Action(IPerformer p, int method, params object[] values)
-	{
-		clsAction a = new clsAction();
-		a.Performer = p;
-		a.nMethodID = method;
-		a.methodParams = new clsProperty[values.Length];
-		for (int i = 0; i < values.Length; i++)
-		{
-			a.methodParams[i] = values[i] is clsPerformerProp ? new clsPropPerformerProp() : new clsProperty();
-			a.methodParams[i].setProperty(values[i]);
-		}
-		return a;
-	}
 	/// <summary>
 	/// Runs one of Excel11's methods as an action.
 	/// </summary>
 	public void Do(int method, params object[] values)
 	{
-		X.DO(Action(X, method, values), X, null);
+		X.DO(Program.Action(X, method, values), X, null);
 	}
 	public static clsPerformerProp Prop(int id)
 	{
