@@ -58,18 +58,8 @@ public class ExcelTests
 			p.Do(2, a);
 			Assert.Equal(2, p.App.Workbooks.Count);
 			Assert.Equal(a, p.App.ActiveWorkbook.FullName);
-			StringWriter err = new StringWriter();
-			TextWriter old = Console.Error;
-			Console.SetError(err);
-			try
-			{
-				p.Do(2, a + ".missing");
-			}
-			finally
-			{
-				Console.SetError(old);
-			}
-			Assert.Contains("Excel file not found:" + a + ".missing", err.ToString());
+			string err = Page.Output(true, delegate { p.Do(2, a + ".missing"); });
+			Assert.Contains("Excel file not found:" + a + ".missing", err);
 		}
 	}
 
@@ -132,18 +122,7 @@ public class ExcelTests
 		using (Page p = new Page())
 		{
 			p.Do(2, a);
-			StringWriter output = new StringWriter();
-			TextWriter old = Console.Out;
-			Console.SetOut(output);
-			try
-			{
-				p.Do(4);
-			}
-			finally
-			{
-				Console.SetOut(old);
-			}
-			Assert.Contains("printed " + a, output.ToString());
+			Assert.Contains("printed " + a, Page.Output(false, delegate { p.Do(4); }));
 		}
 	}
 

@@ -86,6 +86,24 @@ class Page : IPerformer, IDisposable
 		return Pump(3000, delegate { return Events.Contains(evt); });
 	}
 	/// <summary>
+	/// What run writes to standard error, or else to standard output.
+	/// </summary>
+	public static string Output(bool error, System.Action run)
+	{
+		StringWriter w = new StringWriter();
+		TextWriter old = error ? Console.Error : Console.Out;
+		if (error) Console.SetError(w); else Console.SetOut(w);
+		try
+		{
+			run();
+		}
+		finally
+		{
+			if (error) Console.SetError(old); else Console.SetOut(old);
+		}
+		return w.ToString();
+	}
+	/// <summary>
 	/// A workbook file in a new folder.
 	/// </summary>
 	public static string Book(string name)
