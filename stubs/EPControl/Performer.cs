@@ -159,7 +159,6 @@ namespace EPControl
 		public IPerformer owner;
 		private string sName;
 		private string sDesc;
-		private int nID;
 		private string[] paramNames;
 		private string[] paramDescs;
 		private clsPropertyDesc[] paramTypes;
@@ -167,7 +166,6 @@ namespace EPControl
 		{
 			sName = name;
 			sDesc = desc;
-			nID = id;
 			paramNames = new string[paramCount];
 			paramDescs = new string[paramCount];
 			paramTypes = new clsPropertyDesc[paramCount];
