@@ -580,12 +580,14 @@ namespace SyraVik
 					{
 						if (wordHandle!=IntPtr.Zero)
 						{
-							// Busy-waits with message pumping until Excel's window is destroyed,
-							// and only then raises AfterClose. If the window never closes, this
-							// loops forever.
-							while(IsWindow(wordHandle))
+							// Waits with message pumping, for at most 5 seconds, until Excel's
+							// window is destroyed, and then raises AfterClose. A window that stays,
+							// such as after a cancelled save prompt, is left to Excel.
+							DateTime tEnd=DateTime.Now.AddSeconds(5);
+							while(IsWindow(wordHandle) && DateTime.Now<tEnd)
 							{
 								Application.DoEvents();
+								System.Threading.Thread.Sleep(10);
 							}
 						}
 						_afterClose();

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Windows.Forms;
 using EPControl;
 using Microsoft.Office.Core;
 using Microsoft.Office.Interop.Excel;
@@ -138,6 +139,22 @@ public class ExcelTests
 			p.Events.Clear();
 			p.X.OnClosing();
 			Assert.Equal(new[] { "AfterClose " + a, "AfterClose " + b }, p.Events);
+		}
+		// The person cancels Excel's save prompt, so Excel's window stays: closing gives up waiting.
+		// The watchdog closes Excel, should closing wait on.
+		using (Page p = new Page())
+		{
+			p.Do(2, a);
+			p.App.WorkbookBeforeClose += delegate(Workbook wb, ref bool cancel) { cancel = true; };
+			IntPtr hwnd = (IntPtr)p.App.Hwnd;
+			Timer watchdog = new Timer();
+			watchdog.Interval = 15000;
+			watchdog.Tick += delegate { watchdog.Stop(); Excel11.PostMessage(hwnd, 16, 0, 0); };
+			watchdog.Start();
+			DateTime start = DateTime.Now;
+			p.X.OnClosing();
+			watchdog.Stop();
+			Assert.True(DateTime.Now - start < TimeSpan.FromSeconds(10));
 		}
 	}
 
