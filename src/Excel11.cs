@@ -673,23 +673,21 @@ namespace SyraVik
 		}
 		/// <summary>
 		/// Runs on a worker thread. The 100 ms wait lets Excel finish opening before NewBook or
-		/// OpenBook is raised on the UI thread.
+		/// OpenBook is raised on the UI thread. Each event hands on its own kind.
 		/// </summary>
-		private void thFunLoadWord()
+		private void thFunLoadWord(object bNewDoc)
 		{
 			System.Threading.Thread.Sleep(100);
-			System.Windows.Forms.MethodInvoker mi = new System.Windows.Forms.MethodInvoker(_loadWord);
+			System.Action<bool> mi = new System.Action<bool>(_loadWord);
 			System.Windows.Forms.Form frm=this.FindForm();
 			if (frm != null && !frm.IsDisposed)
 			{
-				frm.BeginInvoke(mi);
+				frm.BeginInvoke(mi,bNewDoc);
 			}
 		}
-		private void _loadWord()
+		private void _loadWord(bool bNewDoc)
 		{
-			// bIsNewDoc is shared, so when two open or new events arrive within 100 ms, both
-			// raised events follow the last one.
-			if (bIsNewDoc)
+			if (bNewDoc)
 			{
 				eNewBook.epHandler(this,new EventArgs());
 			}
@@ -704,8 +702,8 @@ namespace SyraVik
 			{
 				bIsNewDoc=false;
 				propDescs[16].objProperty.setProperty(Wb.FullName);
-				th=new System.Threading.Thread(new System.Threading.ThreadStart(thFunLoadWord));
-				th.Start();
+				th=new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(thFunLoadWord));
+				th.Start(bIsNewDoc);
 			}
 		}
 		private void ExcelApp_AppEvents_Event_NewWorkbook(Microsoft.Office.Interop.Excel.Workbook Wb)
@@ -714,8 +712,8 @@ namespace SyraVik
 			{
 				bIsNewDoc=true;
 				propDescs[16].objProperty.setProperty(Wb.FullName);
-				th=new System.Threading.Thread(new System.Threading.ThreadStart(thFunLoadWord));
-				th.Start();
+				th=new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(thFunLoadWord));
+				th.Start(bIsNewDoc);
 			}
 		}
 		private void ExcelApp_SheetActivate(object Sh)
