@@ -120,7 +120,7 @@ namespace SyraVik
 			this.timer2.Tick += new System.EventHandler(this.timer2_Tick);
 			this.BackColor = System.Drawing.SystemColors.ControlLightLight;
 			this.Name = "Excel11";
-			this.Resize += new System.EventHandler(this.Word10_Resize);
+			this.Resize += new System.EventHandler(this.Excel11_Resize);
 		}
 		#endregion
 		private string GetSpecialFolder(int folder)
@@ -278,8 +278,8 @@ namespace SyraVik
 			ExcelApp.Visible=true;
 			Application.DoEvents();
 			Application.DoEvents();
-			wordHandle=(IntPtr)ExcelApp.Hwnd;
-			SetParent(wordHandle,this.Handle);
+			excelHandle=(IntPtr)ExcelApp.Hwnd;
+			SetParent(excelHandle,this.Handle);
 			setExcelSize();
 			this.Visible=false;
 			timer1.Enabled=true;
@@ -291,18 +291,18 @@ namespace SyraVik
 		/// </summary>
 		private bool checkHandle()
 		{
-			if (wordHandle!=IntPtr.Zero)
+			if (excelHandle!=IntPtr.Zero)
 			{
-				if (!IsWindow(wordHandle))
+				if (!IsWindow(excelHandle))
 				{
-					wordHandle=IntPtr.Zero;
+					excelHandle=IntPtr.Zero;
 				}
 			}
-			if (wordHandle==IntPtr.Zero)
+			if (excelHandle==IntPtr.Zero)
 			{
 				ExcelApp=null;
 			}
-			return (wordHandle!=IntPtr.Zero);
+			return (excelHandle!=IntPtr.Zero);
 		}
 		/// <summary>
 		/// Starts Excel with its events hooked and the design-time settings applied, and embeds
@@ -350,11 +350,11 @@ namespace SyraVik
 			// Offsets of -3,-30 and an extra 9,36 pixels push Excel's frame and title bar outside
 			// the control's client area, so only the workbook area shows. timer2 subtracts the
 			// same 9 and 36 when it reads the size back.
-			SetWindowPos(wordHandle,hInsWnd,-3,-30,this.Width+9,this.Height+36,SWP_ASYNCWINDOWPOS|SWP_DEFERERASE|SWP_NOSENDCHANGING|SWP_NOOWNERZORDER|SWP_NOCOPYBITS|SWP_NOACTIVATE|SWP_NOREDRAW|SWP_NOZORDER);
+			SetWindowPos(excelHandle,hInsWnd,-3,-30,this.Width+9,this.Height+36,SWP_ASYNCWINDOWPOS|SWP_DEFERERASE|SWP_NOSENDCHANGING|SWP_NOOWNERZORDER|SWP_NOCOPYBITS|SWP_NOACTIVATE|SWP_NOREDRAW|SWP_NOZORDER);
 		}
-		private void Word10_Resize(object sender, System.EventArgs e)
+		private void Excel11_Resize(object sender, System.EventArgs e)
 		{
-			if (wordHandle!=IntPtr.Zero)
+			if (excelHandle!=IntPtr.Zero)
 			{
 				// Guards against re-entry, because timer2 sets this.Size while bResizing is true.
 				if (!bResizing)
@@ -412,27 +412,27 @@ namespace SyraVik
 					// lstClosedFiles still holds entries.
 					if (!bClosing)
 					{
-						if (wordHandle!=IntPtr.Zero)
+						if (excelHandle!=IntPtr.Zero)
 						{
-							if (!IsWindow(wordHandle))
+							if (!IsWindow(excelHandle))
 							{
-								wordHandle=IntPtr.Zero;
+								excelHandle=IntPtr.Zero;
 							}
 							else
 							{
-								if (!IsWindowVisible(wordHandle))
+								if (!IsWindowVisible(excelHandle))
 								{
 									// A hidden Excel window is released from this control before
 									// the handle is forgotten.
-									SetParent(wordHandle,IntPtr.Zero);
-									wordHandle=IntPtr.Zero;
+									SetParent(excelHandle,IntPtr.Zero);
+									excelHandle=IntPtr.Zero;
 								}
 							}
 						}
-						if (wordHandle==IntPtr.Zero)
+						if (excelHandle==IntPtr.Zero)
 						{
 							timer2.Enabled=false;
-							wordHandle=IntPtr.Zero;
+							excelHandle=IntPtr.Zero;
 							ExcelApp=null;
 							eExit.epHandler(this,new EventArgs());
 						}
@@ -550,11 +550,11 @@ namespace SyraVik
 						}
 					}
 				}
-				if (wordHandle!=IntPtr.Zero)
+				if (excelHandle!=IntPtr.Zero)
 				{
 					// Excel is detached from this control before quitting, so its window is not
 					// destroyed along with the host form.
-					SetParent(wordHandle,IntPtr.Zero);
+					SetParent(excelHandle,IntPtr.Zero);
 				}
 				if (ExcelApp!=null)
 				{
@@ -565,26 +565,26 @@ namespace SyraVik
 					catch(Exception ee)
 					{
 						// If Quit fails, a WM_CLOSE (16) is posted to the window as a fallback.
-						PostMessage(wordHandle, 16, 0, 0);
+						PostMessage(excelHandle, 16, 0, 0);
 						clsAppGlobals.NotifyException(this,ee);
 					}
 					ExcelApp=null;
 				}
 				else
 				{
-					PostMessage(wordHandle, WM_CLOSE, 0, 0);
+					PostMessage(excelHandle, WM_CLOSE, 0, 0);
 				}
 				if (lstClosedFiles!=null)
 				{
 					if (!bFireClosed)
 					{
-						if (wordHandle!=IntPtr.Zero)
+						if (excelHandle!=IntPtr.Zero)
 						{
 							// Waits with message pumping, for at most 5 seconds, until Excel's
 							// window is destroyed, and then raises AfterClose. A window that stays,
 							// such as after a cancelled save prompt, is left to Excel.
 							DateTime tEnd=DateTime.Now.AddSeconds(5);
-							while(IsWindow(wordHandle) && DateTime.Now<tEnd)
+							while(IsWindow(excelHandle) && DateTime.Now<tEnd)
 							{
 								Application.DoEvents();
 								System.Threading.Thread.Sleep(10);
@@ -675,17 +675,17 @@ namespace SyraVik
 		/// Runs on a worker thread. The 100 ms wait lets Excel finish opening before NewBook or
 		/// OpenBook is raised on the UI thread. Each event hands on its own kind.
 		/// </summary>
-		private void thFunLoadWord(object bNewDoc)
+		private void thFunLoadBook(object bNewDoc)
 		{
 			System.Threading.Thread.Sleep(100);
-			System.Action<bool> mi = new System.Action<bool>(_loadWord);
+			System.Action<bool> mi = new System.Action<bool>(_loadBook);
 			System.Windows.Forms.Form frm=this.FindForm();
 			if (frm != null && !frm.IsDisposed)
 			{
 				frm.BeginInvoke(mi,bNewDoc);
 			}
 		}
-		private void _loadWord(bool bNewDoc)
+		private void _loadBook(bool bNewDoc)
 		{
 			if (bNewDoc)
 			{
@@ -702,7 +702,7 @@ namespace SyraVik
 			{
 				bIsNewDoc=false;
 				propDescs[16].objProperty.setProperty(Wb.FullName);
-				th=new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(thFunLoadWord));
+				th=new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(thFunLoadBook));
 				th.Start(bIsNewDoc);
 			}
 		}
@@ -712,7 +712,7 @@ namespace SyraVik
 			{
 				bIsNewDoc=true;
 				propDescs[16].objProperty.setProperty(Wb.FullName);
-				th=new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(thFunLoadWord));
+				th=new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(thFunLoadBook));
 				th.Start(bIsNewDoc);
 			}
 		}
@@ -753,26 +753,26 @@ namespace SyraVik
 		/// </summary>
 		private void timer2_Tick(object sender, System.EventArgs e)
 		{
-			if (wordHandle!=IntPtr.Zero)
+			if (excelHandle!=IntPtr.Zero)
 			{
-				if (!IsWindow(wordHandle))
+				if (!IsWindow(excelHandle))
 				{
 					//the host does not exist!
-					wordHandle=IntPtr.Zero;
+					excelHandle=IntPtr.Zero;
 				}
 				else
 				{
-					if (!IsWindowVisible(wordHandle))
+					if (!IsWindowVisible(excelHandle))
 					{
-						SetParent(wordHandle,IntPtr.Zero);
-						wordHandle=IntPtr.Zero;
+						SetParent(excelHandle,IntPtr.Zero);
+						excelHandle=IntPtr.Zero;
 					}
 				}
 			}
-			if (wordHandle==IntPtr.Zero)
+			if (excelHandle==IntPtr.Zero)
 			{
 				timer2.Enabled=false;
-				wordHandle=IntPtr.Zero;
+				excelHandle=IntPtr.Zero;
 				ExcelApp=null;
 				if (lstClosedFiles==null)
 				{
@@ -794,7 +794,7 @@ namespace SyraVik
 					bResizing=true;
 					RECT rect;
 					rect=new RECT();
-					GetWindowRect(wordHandle,ref rect);
+					GetWindowRect(excelHandle,ref rect);
 					// These undo the frame offsets from setExcelSize. A window rect of 0,0,409,336
 					// gives w=400 and h=300. Non-positive results, such as from a minimised
 					// window, are ignored.
@@ -814,7 +814,7 @@ namespace SyraVik
 								propDescs[3].objProperty.setProperty(nW);
 								propDescs[4].objProperty.setProperty(nH);
 								// Setting Size raises the control's Resize, which calls
-								// setExcelSize. bResizing is already true here, so Word10_Resize
+								// setExcelSize. bResizing is already true here, so Excel11_Resize
 								// does not re-enter.
 								this.Size = new Size(nW, nH);
 								eResize.epHandler(this, null);
@@ -848,7 +848,7 @@ namespace SyraVik
         #region fields and initialization
 		private Microsoft.Office.Interop.Excel.ApplicationClass ExcelApp = null;
 		private Microsoft.Office.Interop.Excel.Workbook bookWK = null;
-        private IntPtr wordHandle = IntPtr.Zero;
+        private IntPtr excelHandle = IntPtr.Zero;
 		#region attributes for ep
 		private int nW = 0;
 		private int nH = 0;
