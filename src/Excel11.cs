@@ -26,7 +26,7 @@ namespace SyraVik
 		}
 		private const string WinID = "_LimnorExcel_";
 		private const int WM_CLOSE = 16;
-		private string winID = "_LimnorExcel_";
+		private string winID = WinID;
 		protected bool bResizing = false;
 		protected bool bClosing = false;
 		/// <summary>
@@ -208,9 +208,9 @@ namespace SyraVik
 			try
 			{
 				object oOptional = System.Reflection.Missing.Value;
-				// Property 9 is File. Its path is resolved through clsPropFile.GetFilePath before
+				// The File property's path is resolved through clsPropFile.GetFilePath before
 				// the existence check.
-				object fn = propDescs[9].objProperty.getCoreValue();
+				object fn = propDescs[ID_File].objProperty.getCoreValue();
 				bool bOK = false;
 				string sFO = clsProperty.ToString(fn);
 				if (sFO.Length > 0)
@@ -224,7 +224,7 @@ namespace SyraVik
 						int n= fileOpened(sFO);
 						if (n >= 0)
 						{
-							setProperty(17,null,n);
+							setProperty(ID_CurBookIdx,null,n);
 							return true;
 						}
 						bool bLoad=(ExcelApp!=null);
@@ -398,7 +398,7 @@ namespace SyraVik
 						LinkedListItem li=lstClosedFiles.First;
 						while(li!=null)
 						{
-							propDescs[16].objProperty.setProperty(li.Value.ToString());
+							propDescs[ID_EventBook].objProperty.setProperty(li.Value.ToString());
 							eAfterClose.epHandler(this,new EventArgs());
 							lstClosedFiles.RemoveFirst();
 							Application.DoEvents();
@@ -508,7 +508,7 @@ namespace SyraVik
 					int nCount=this.DocCount;
 					for (int i=0;i<nCount;i++)
 					{
-						setProperty(17,null,i);
+						setProperty(ID_CurBookIdx,null,i);
 						System.Threading.Thread.Sleep(0);
 						clsTask.OnExecuteTask(tsk,sender,e,e.EventID,null);
 					}
@@ -564,8 +564,8 @@ namespace SyraVik
 					}
 					catch(Exception ee)
 					{
-						// If Quit fails, a WM_CLOSE (16) is posted to the window as a fallback.
-						PostMessage(excelHandle, 16, 0, 0);
+						// If Quit fails, a WM_CLOSE is posted to the window as a fallback.
+						PostMessage(excelHandle, WM_CLOSE, 0, 0);
 						clsAppGlobals.NotifyException(this,ee);
 					}
 					ExcelApp=null;
@@ -602,16 +602,16 @@ namespace SyraVik
 		{
 			get
 			{
-				return clsProperty.ToString(propDescs[9].objProperty.getCoreValue());
+				return clsProperty.ToString(propDescs[ID_File].objProperty.getCoreValue());
 			}
 			set
 			{
-				setProperty(9,null,value);
+				setProperty(ID_File,null,value);
 			}
 		}
 		private void onRowIndexChange(object sender, System.Data.DataRow row,BLOBRow blobRow)
 		{
-			DataBind db=PropDataBind.ToDataBind(propDescs[10].objProperty.getCoreValue());
+			DataBind db=PropDataBind.ToDataBind(propDescs[ID_DataBind].objProperty.getCoreValue());
 			if (db!=null )
 			{
 				if (row!=null)
@@ -625,7 +625,7 @@ namespace SyraVik
 						{
 							string s = clsProperty.ToString(row[sField]);
 							s = clsPropFile.GetFilePath(s);
-							setProperty(9,null,s);
+							setProperty(ID_File,null,s);
 						}
 					}
 				}
@@ -636,12 +636,12 @@ namespace SyraVik
 		{
 			if (!bClosing)
 			{
-				// Cancel (15) is reset before BeforeSave so a stale True from an earlier event
+				// Cancel is reset before BeforeSave so a stale True from an earlier event
 				// does not cancel this save. Handlers set it to True to cancel.
-				propDescs[15].objProperty.setProperty(false);
-				propDescs[16].objProperty.setProperty(Wb.FullName);
+				propDescs[ID_Cancel].objProperty.setProperty(false);
+				propDescs[ID_EventBook].objProperty.setProperty(Wb.FullName);
 				eBeforeSave.epHandler(this,new EventArgs());
-				if (clsProperty.ToBool(propDescs[15].objProperty.getCoreValue()))
+				if (clsProperty.ToBool(propDescs[ID_Cancel].objProperty.getCoreValue()))
 				{
 					Cancel=true;
 				}
@@ -650,8 +650,8 @@ namespace SyraVik
 		private void ExcelApp_WorkbookBeforeClose(Microsoft.Office.Interop.Excel.Workbook Wb, ref bool Cancel)
 		{
 			string sF=Wb.FullName;
-			propDescs[15].objProperty.setProperty(false);
-			propDescs[16].objProperty.setProperty(sF);
+			propDescs[ID_Cancel].objProperty.setProperty(false);
+			propDescs[ID_EventBook].objProperty.setProperty(sF);
 			// During closeExcel no BeforeClose is raised and the close cannot be cancelled. The
 			// workbook is only queued for AfterClose.
 			if (bClosing)
@@ -661,7 +661,7 @@ namespace SyraVik
 			else
 			{
 				eBeforeClose.epHandler(this,new EventArgs());
-				if (clsProperty.ToBool(propDescs[15].objProperty.getCoreValue()))
+				if (clsProperty.ToBool(propDescs[ID_Cancel].objProperty.getCoreValue()))
 				{
 					Cancel=true;
 				}
@@ -701,7 +701,7 @@ namespace SyraVik
 			if (!bClosing)
 			{
 				bIsNewDoc=false;
-				propDescs[16].objProperty.setProperty(Wb.FullName);
+				propDescs[ID_EventBook].objProperty.setProperty(Wb.FullName);
 				th=new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(thFunLoadBook));
 				th.Start(bIsNewDoc);
 			}
@@ -711,7 +711,7 @@ namespace SyraVik
 			if (!bClosing)
 			{
 				bIsNewDoc=true;
-				propDescs[16].objProperty.setProperty(Wb.FullName);
+				propDescs[ID_EventBook].objProperty.setProperty(Wb.FullName);
 				th=new System.Threading.Thread(new System.Threading.ParameterizedThreadStart(thFunLoadBook));
 				th.Start(bIsNewDoc);
 			}
@@ -727,8 +727,8 @@ namespace SyraVik
 				string s = Wb.FullName;
 				// Writes File directly, without setProperty, so activating a workbook does not
 				// trigger openFile again.
-				propDescs[9].objProperty.setProperty(s);
-				propDescs[16].objProperty.setProperty(s);
+				propDescs[ID_File].objProperty.setProperty(s);
+				propDescs[ID_EventBook].objProperty.setProperty(s);
 				eBookActivate.epHandler(this,new EventArgs());
 			}
 		}
@@ -811,8 +811,8 @@ namespace SyraVik
 							{
 								nW = w;
 								nH = h;
-								propDescs[3].objProperty.setProperty(nW);
-								propDescs[4].objProperty.setProperty(nH);
+								propDescs[ID_Width].objProperty.setProperty(nW);
+								propDescs[ID_Height].objProperty.setProperty(nH);
 								// Setting Size raises the control's Resize, which calls
 								// setExcelSize. bResizing is already true here, so Excel11_Resize
 								// does not re-enter.
@@ -1035,16 +1035,16 @@ namespace SyraVik
 			EventDescs[12]="Occurs when the user closes the Excel.";
 
             //methods
-			objMethods[0]=new clsMethodSetProp("Set property","Change the property of this object",
+			objMethods[IDM_SetProp]=new clsMethodSetProp("Set property","Change the property of this object",
                 IDM_SetProp,2);
-			objMethods[0].setParamDesc(0,"Property","The property to change");
+			objMethods[IDM_SetProp].setParamDesc(0,"Property","The property to change");
 			clsPropPerformerPropDesc ppd=new clsPropPerformerPropDesc();
 			ppd.bRestrictToOwner=true;
 			ppd.nAttributes=2;
 			ppd.bAllowInPlaceEdit=false;
-			objMethods[0].setParameterType(0,ppd);
-			objMethods[0].setParamDesc(1,"Value","The value to set the property to");
-			objMethods[0].setParameterType(1,new clsPropertyDesc());
+			objMethods[IDM_SetProp].setParameterType(0,ppd);
+			objMethods[IDM_SetProp].setParamDesc(1,"Value","The value to set the property to");
+			objMethods[IDM_SetProp].setParameterType(1,new clsPropertyDesc());
 			objMethods[IDM_OpenExcel]=new clsMethod("OpenExcel","Open blank Excel for the user to create new spreadsheets.",IDM_OpenExcel,0);
 			objMethods[IDM_OpenFile]=new clsMethod("OpenFile","Open an existing Excel document.",IDM_OpenFile,1);
 			objMethods[IDM_OpenFile].setParamDesc(0,"File","The Excel document file.");
@@ -1988,7 +1988,7 @@ namespace SyraVik
 			{
 				bDeserialized = true;
 				bool bReload=false;
-				((IProperties)this).OnPropertyChange(9, null, ref bReload);
+				((IProperties)this).OnPropertyChange(ID_File, null, ref bReload);
 			}
 		}
 		public void ResetDeserialize()
