@@ -154,9 +154,8 @@ namespace SyraVik
 				{
 					if (ExcelApp.ActiveWorkbook != null)
 					{
-						object oFilename = sFile;
 						object oOptional = System.Reflection.Missing.Value;
-						ExcelApp.ActiveWorkbook.SaveAs(oFilename, oOptional, oOptional, oOptional, oOptional, false, Microsoft.Office.Interop.Excel.XlSaveAsAccessMode.xlNoChange, oOptional, oOptional, oOptional, oOptional, oOptional);
+						ExcelApp.ActiveWorkbook.SaveAs(sFile, oOptional, oOptional, oOptional, oOptional, false, Microsoft.Office.Interop.Excel.XlSaveAsAccessMode.xlNoChange, oOptional, oOptional, oOptional, oOptional, oOptional);
 					}
 				}
 			}
@@ -321,9 +320,9 @@ namespace SyraVik
 				bool bReload=false;
 				for (int i = ID_DisplayRecentFiles; i <= ID_WorkFolder; i++)
 				{
-					((IProperties)this).OnPropertyChange(i,null,ref bReload);
+					OnPropertyChange(i,null,ref bReload);
 				}
-				((IProperties)this).OnPropertyChange(ID_EnableMacro,null,ref bReload);
+				OnPropertyChange(ID_EnableMacro,null,ref bReload);
 				setExcelParent();
 			}
 			catch(Exception ex)
@@ -343,14 +342,13 @@ namespace SyraVik
 		#endregion
 		private void setExcelSize()
 		{
-			IntPtr hInsWnd=IntPtr.Zero;
 			// timer2 compares Excel's size with these, so only a size changed in Excel raises Resize.
 			nW=this.Width;
 			nH=this.Height;
 			// Offsets of -3,-30 and an extra 9,36 pixels push Excel's frame and title bar outside
 			// the control's client area, so only the workbook area shows. timer2 subtracts the
 			// same 9 and 36 when it reads the size back.
-			SetWindowPos(excelHandle,hInsWnd,-3,-30,this.Width+9,this.Height+36,SWP_ASYNCWINDOWPOS|SWP_DEFERERASE|SWP_NOSENDCHANGING|SWP_NOOWNERZORDER|SWP_NOCOPYBITS|SWP_NOACTIVATE|SWP_NOREDRAW|SWP_NOZORDER);
+			SetWindowPos(excelHandle,IntPtr.Zero,-3,-30,this.Width+9,this.Height+36,SWP_ASYNCWINDOWPOS|SWP_DEFERERASE|SWP_NOSENDCHANGING|SWP_NOOWNERZORDER|SWP_NOCOPYBITS|SWP_NOACTIVATE|SWP_NOREDRAW|SWP_NOZORDER);
 		}
 		private void Excel11_Resize(object sender, System.EventArgs e)
 		{
@@ -1233,15 +1231,14 @@ namespace SyraVik
 		}
 		public void OnDeserialize()
 		{
-            IPerformer p = this as IPerformer;
 			// winID combines ParentID and ID, so each instance on a page gets its own identifier.
-			winID = WinID + p.ParentID.ToString() + ((Iepid)p).ID.ToString();
+			winID = WinID + ParentID.ToString() + ID.ToString();
 			bool bReload=false;
 			// Index 0, the Name, is skipped. Every other property is re-applied to the control
 			// once it is loaded. bLoaded is set only afterwards, so the File step here does not
 			// open the workbook; OnDeserialize2 does that.
 			for(int i=1;i<PropertyCount;i++)
-				((IProperties)p).OnPropertyChange(i,null,ref bReload);
+				OnPropertyChange(i,null,ref bReload);
 			bLoaded=true;
 		}
         /// <summary>
@@ -1273,7 +1270,7 @@ namespace SyraVik
 		public void OnLanguageChange()
 		{
 			bool bReload=false;
-			((IProperties)this).OnPropertyChange(ID_File,null,ref bReload);
+			OnPropertyChange(ID_File,null,ref bReload);
 		}
         /// <summary>
         /// Get event description by index
@@ -1401,7 +1398,7 @@ namespace SyraVik
 						clsPerformerActions act = objAction.methodParams[1].getCoreValue() as clsPerformerActions;
 						if (act != null)
 						{
-							IEvent evt = ((IPerformer)this).getEventByID(ev.EventID);
+							IEvent evt = getEventByID(ev.EventID);
 							if (evt != null && clsAppGlobals.OnLoadEventHandler != null)
 							{
 								clsTask tsk = clsAppGlobals.OnLoadEventHandler(!act.bIsTask, act.ActionID);
@@ -1447,14 +1444,14 @@ namespace SyraVik
 		{
 			get
 			{
-				return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes, (ushort)9);
+				return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes, 9);
 			}
 		}
 		public string StaticTypeName
 		{
 			get
 			{
-				return clsAppGlobals.objUIText.GetText(objUIType, (ushort)0);
+				return clsAppGlobals.objUIText.GetText(objUIType, 0);
 			}
 			set
 			{
@@ -1483,7 +1480,7 @@ namespace SyraVik
 		{
 			get
 			{
-				return clsAppGlobals.objUIText.GetText(objUIType, (ushort)1);
+				return clsAppGlobals.objUIText.GetText(objUIType, 1);
 			}
 			set
 			{
@@ -1504,7 +1501,7 @@ namespace SyraVik
 			set
 			{
 				propDescs[ID_Name].objProperty.setProperty(value);
-				((IProperties)this).Changed = true;
+				Changed = true;
 			}
 		}
 		//Initialize property description and comments
@@ -1662,7 +1659,7 @@ namespace SyraVik
                 if (bl)
                 {
                     bool bReload=false;
-                    ((IProperties)this).OnPropertyChange(index, oValue, ref bReload);
+                    OnPropertyChange(index, oValue, ref bReload);
                 }
 			}
 		}
@@ -1684,7 +1681,7 @@ namespace SyraVik
 		/// <returns>property value</returns>
 		public object getProperty(int index,object key)
 		{
-			clsPropertyDesc od = ((IProperties)this)[index];
+			clsPropertyDesc od = this[index];
 			if (od != null)
 			{
 				if (od.objProperty.IsMultipleValued())
@@ -1933,27 +1930,27 @@ namespace SyraVik
 		{
 			// The message ID bases 100, 300, 600, 800, 1000 and 1200 keep each table's text IDs
 			// apart within category 64. They depend on the counts staying under 200.
-			objUIType = new clsUIMessages((ushort)2, CatID, TYPENAME, (ushort)0, TYPENAME);
-			objUIType.SetDefault((ushort)0, TYPENAME);
-			objUIType.SetDefault((ushort)1, sDesc);
-			objUIProperty = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, (ushort)100, "Properties");
-			objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, (ushort)300, "Property descriptions");
+			objUIType = new clsUIMessages(2, CatID, TYPENAME, 0, TYPENAME);
+			objUIType.SetDefault(0, TYPENAME);
+			objUIType.SetDefault(1, sDesc);
+			objUIProperty = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 100, "Properties");
+			objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 300, "Property descriptions");
 			ushort i;
-			for (i = (ushort)0; i < PropertyCount; i++)
+			for (i = 0; i < PropertyCount; i++)
 			{
 				objUIProperty.SetDefault(i, PROPNames[i]);
 				objUIPropertyDesc.SetDefault(i, PROPDescs[i]);
 			}
-			objUIEvent = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, (ushort)600, "Events");
-			objUIEventDesc = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, (ushort)800, "Event descriptions");
-			for (i = (ushort)0; i < eventCount; i++)
+			objUIEvent = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, 600, "Events");
+			objUIEventDesc = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, 800, "Event descriptions");
+			for (i = 0; i < eventCount; i++)
 			{
 				objUIEvent.SetDefault(i, EventNames[i]);
 				objUIEventDesc.SetDefault(i, EventDescs[i]);
 			}
-			objUIMethod = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, (ushort)1000, "Method");
-			objUIMethodDesc = new clsUIMessages((ushort)MethodCount, CatID, TYPENAME, (ushort)1200, "Method descriptions");
-			for (i = (ushort)0; i < MethodCount; i++)
+			objUIMethod = new clsUIMessages(MethodCount, CatID, TYPENAME, 1000, "Method");
+			objUIMethodDesc = new clsUIMessages(MethodCount, CatID, TYPENAME, 1200, "Method descriptions");
+			for (i = 0; i < MethodCount; i++)
 			{
 				objUIMethod.SetDefault(i, objMethods[i].MethodName);
 				objUIMethodDesc.SetDefault(i, objMethods[i].MethodDesc);
@@ -1988,7 +1985,7 @@ namespace SyraVik
 			{
 				bDeserialized = true;
 				bool bReload=false;
-				((IProperties)this).OnPropertyChange(ID_File, null, ref bReload);
+				OnPropertyChange(ID_File, null, ref bReload);
 			}
 		}
 		public void ResetDeserialize()

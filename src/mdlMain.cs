@@ -165,7 +165,7 @@ namespace SyraVik {
 		public override stPropertySelection[] GetSelectionList() { 
 			// This is the shared static array, so a caller editing it changes the list for every
 			// instance.
-			return ( stPropertySelection[] )selects;
+			return selects;
 		}
 		// こんとろーる、その１：編集可能？
 		public override bool allowInPlaceEditing() { 
