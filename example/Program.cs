@@ -110,7 +110,7 @@ public class Program : IPerformer
 	{
 		if (cmd.StartsWith("get "))
 		{
-			Console.WriteLine(((IProperties)x)[PropertyID(x, cmd.Substring(4))].ToDispString());
+			Console.WriteLine(x[PropertyID(x, cmd.Substring(4))].ToDispString());
 			return;
 		}
 		for (int i = 0; i < x.getMethodCount(); i++)
@@ -154,7 +154,7 @@ public class Program : IPerformer
 	/// </summary>
 	static object ToValue(Excel11 p, int id, string text)
 	{
-		stPropertySelection[] choices = ((IProperties)p)[id].GetSelectionList();
+		stPropertySelection[] choices = p[id].GetSelectionList();
 		if (choices != null)
 		{
 			foreach (stPropertySelection c in choices)

@@ -14,7 +14,7 @@ public class PropertyTests
 	{
 		clsAppGlobals.RunMode = false;
 		Excel11 x = new Excel11();
-		Assert.False(((IProperties)x).Changed);
+		Assert.False(x.Changed);
 		x.setProperty(Excel11.ID_Left, null, 10);
 		x.setProperty(Excel11.ID_Top, null, 20);
 		x.setProperty(Excel11.ID_Width, null, 300);
@@ -22,7 +22,7 @@ public class PropertyTests
 		x.setProperty(Excel11.ID_TabOrder, null, 3);
 		Assert.Equal(new Rectangle(10, 20, 300, 200), x.Bounds);
 		Assert.Equal(3, x.TabIndex);
-		Assert.True(((IProperties)x).Changed);
+		Assert.True(x.Changed);
 		x.setProperty(Excel11.ID_Enabled, null, false);
 		Assert.True(x.Enabled);
 		clsAppGlobals.RunMode = true;
@@ -36,7 +36,7 @@ public class PropertyTests
 	public void EnableMacroOffersItsThreeChoicesOnly()
 	{
 		Excel11 x = new Excel11();
-		clsPropertyDesc d = ((IProperties)x)[Excel11.ID_EnableMacro];
+		clsPropertyDesc d = x[Excel11.ID_EnableMacro];
 		Assert.Equal(3, d.GetSelectionList().Length);
 		Assert.Equal("AutomationSecurityByUI", d.ToDispString());
 		x.setProperty(Excel11.ID_EnableMacro, null, MsoAutomationSecurity.msoAutomationSecurityLow);
